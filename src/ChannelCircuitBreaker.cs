@@ -509,4 +509,25 @@ namespace Common
         public int SlowThresholdSeconds { get; set; }
         public int CacheExpirationMinutes { get; set; }
     }
+
+    /// <summary>
+    /// 渠道熔断状态（缓存于DataCache）
+    /// </summary>
+    internal class ChannelBreakerState
+    {
+        public CircuitState State { get; set; } = CircuitState.Closed;
+        public int ConsecutiveFailures { get; set; }
+        public int ConsecutiveSlows { get; set; }
+        public DateTime? OpenedAt { get; set; }
+        public DateTime LastUpdated { get; set; }
+    }
+
+    /// <summary>
+    /// 全部渠道熔断时的轮换探测状态（缓存于DataCache）
+    /// </summary>
+    internal class ChannelRotationState
+    {
+        public int CurrentIndex { get; set; }
+        public DateTime LastRotationTime { get; set; }
+    }
 }

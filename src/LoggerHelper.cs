@@ -1,5 +1,3 @@
-using Common.GetScan;
-using Common.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

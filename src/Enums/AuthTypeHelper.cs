@@ -1,8 +1,4 @@
-using Common.CacheManager;
 using Common.Enums;
-using Common.Models.DbModel;
-using Common.Models.Tables;
-using EntityHelper;
 using System;
 using System.ComponentModel.DataAnnotations;
 
