@@ -43,7 +43,7 @@ namespace Common
         {
             try
             {
-                return "";
+                return getMacAddr_Local();
             }
             catch
             {
@@ -245,7 +245,7 @@ namespace Common
                 {
                     // The value comes from the last drive instance. A missing property or a null
                     // value ends in the catch.
-                    strHardDiskID = mo.Properties["PayModel"].Value.ToString();
+                    strHardDiskID = mo.Properties["Model"].Value.ToString();
                 }
 
                 return strHardDiskID;
