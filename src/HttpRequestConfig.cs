@@ -39,7 +39,6 @@ namespace Common
             }
 
             request.AllowAutoRedirect = false;
-            request.MaximumAutomaticRedirections = 0;
 
             // 启用GZip和Deflate自动解压缩
             request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
