@@ -1,34 +1,30 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
+using System.Threading;
 using Common.Enums;
 using Xunit;
 
 namespace Common.Tests
 {
+    [Collection("StubServer")]
     public class ChannelCircuitBreakerTests : IDisposable
     {
         private static readonly string Area = "A";
 
-        private readonly int alertsBefore = CountFinishedAlerts();
-        // How many alerts the test's trips send.
+        private readonly StubServer.StubServer server;
+        // Each test's company, and how many alerts its trips send.
+        private readonly string cpn = TestUtil.NewId();
         private int alerts;
 
-        // Counts the alerts that have finished: with nothing listening on the webhook each one logs its failure.
-        private static int CountFinishedAlerts()
+        public ChannelCircuitBreakerTests(StubServerFixture fixture)
         {
-            string path = AppDomain.CurrentDomain.BaseDirectory + "logs/PayLogs/" + DateTime.Now.ToString("yyyy-MM-dd") + ".log";
-            try
-            {
-                using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                {
-                    return reader.ReadToEnd().Split(new[] { "飞书通知发送失败" }, StringSplitOptions.None).Length - 1;
-                }
-            }
-            catch (IOException)
-            {
-                return 0;
-            }
+            server = fixture.Server;
+        }
+
+        private List<StubServer.ReceivedRequest> Cards()
+        {
+            return server.Requests.Where(r => r.Path == "/open-apis/bot/v2/hook/test" && r.Body.Contains("渠道熔断告警 - " + cpn)).ToList();
         }
 
         /// <summary>
@@ -37,14 +33,13 @@ namespace Common.Tests
         /// </summary>
         public void Dispose()
         {
-            Assert.True(TestUtil.WaitFor(() => CountFinishedAlerts() >= alertsBefore + alerts, 30000));
+            Assert.True(TestUtil.WaitFor(() => Cards().Count >= alerts));
         }
 
         [Fact]
         public void TripChannel_OpensOnce()
         {
             alerts = 1;
-            string cpn = TestUtil.NewId();
             Assert.True(ChannelCircuitBreaker.IsChannelAvailable(cpn, Area, Enum_ChannelType.WxPay));
 
             ChannelCircuitBreaker.TripChannel(cpn, Area, Enum_ChannelType.WxPay, "8080", "渠道返回错误");
@@ -58,10 +53,26 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void TripChannel_PostsOneAlertCard()
+        {
+            alerts = 1;
+            ChannelCircuitBreaker.TripChannel(cpn, "GD", Enum_ChannelType.SybWxPay, "9001", "渠道超时");
+            Assert.True(TestUtil.WaitFor(() => Cards().Count == 1));
+            string card = Cards()[0].Body;
+            foreach (string part in new[] { "企业编号: " + cpn, "区域: GD", "渠道: " + EnumHelper.GetDescription(Enum_ChannelType.SybWxPay), "端口: 9001", "原因: 渠道超时", "前置机IP: " + IPHelper.getIPAddr() })
+            {
+                Assert.Contains(part, card);
+            }
+
+            ChannelCircuitBreaker.TripChannel(cpn, "GD", Enum_ChannelType.SybWxPay, "9001", "再次超时");
+            Thread.Sleep(1000);
+            Assert.Single(Cards());
+        }
+
+        [Fact]
         public void RecordSlow_OpensAfterThresholdInARow_FastCallResets()
         {
             alerts = 1;
-            string cpn = TestUtil.NewId();
             var ch = Enum_ChannelType.AliPay;
             ChannelCircuitBreaker.RecordSlow(cpn, Area, ch, 20000);
             ChannelCircuitBreaker.RecordSlow(cpn, Area, ch, 20000);
@@ -78,7 +89,6 @@ namespace Common.Tests
         public void RecordSuccess_ClosesOpenChannel()
         {
             alerts = 1;
-            string cpn = TestUtil.NewId();
             ChannelCircuitBreaker.TripChannel(cpn, Area, Enum_ChannelType.SybWxPay, "", "错误");
             ChannelCircuitBreaker.RecordSuccess(cpn, Area, Enum_ChannelType.SybWxPay);
             Assert.True(ChannelCircuitBreaker.IsChannelAvailable(cpn, Area, Enum_ChannelType.SybWxPay));
@@ -88,7 +98,6 @@ namespace Common.Tests
         public void GetAvailableChannels_DropsOpenAndDuplicates_RotatesWhenAllOpen()
         {
             alerts = 3;
-            string cpn = TestUtil.NewId();
             var candidates = new List<Enum_ChannelType> { Enum_ChannelType.WxPay, Enum_ChannelType.AliPay, Enum_ChannelType.WxPay, Enum_ChannelType.SybWxPay };
             ChannelCircuitBreaker.TripChannel(cpn, Area, Enum_ChannelType.AliPay, "", "错误");
             Assert.Equal(new List<Enum_ChannelType> { Enum_ChannelType.WxPay, Enum_ChannelType.SybWxPay }, ChannelCircuitBreaker.GetAvailableChannels(cpn, Area, candidates));
@@ -108,7 +117,6 @@ namespace Common.Tests
         public void Config_FromEncryptedPosReport_NullFieldFallsBackToDefault()
         {
             alerts = 1;
-            string cpn = TestUtil.NewId();
             string json = "{\"CpnID\":\"" + cpn + "\",\"CircuitBreakerConfig\":{\"SlowThreshold\":1,\"SlowThresholdSeconds\":null}}";
             DataCache.SetCache(cpn + "_" + Area, TestUtil.EncryptByDES(json, Const.DESKEY));
 
@@ -122,7 +130,6 @@ namespace Common.Tests
         public void Config_FromOldObjectReport()
         {
             alerts = 1;
-            string cpn = TestUtil.NewId();
             DataCache.SetCache(cpn + "_" + Area, new { CircuitBreakerConfig = new { SlowThreshold = 2, SlowThresholdSeconds = 1 } });
 
             ChannelCircuitBreaker.RecordSlow(cpn, Area, Enum_ChannelType.AliPay, 1000);

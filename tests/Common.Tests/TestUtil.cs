@@ -74,4 +74,25 @@ namespace Common.Tests
             return Guid.NewGuid().ToString("N").Substring(0, 8);
         }
     }
+
+    /// <summary>The stand-in for the outside HTTP services, on the port of the test settings, started once.</summary>
+    public class StubServerFixture : IDisposable
+    {
+        public StubServer.StubServer Server { get; } = new StubServer.StubServer(18080);
+
+        public StubServerFixture()
+        {
+            Server.Start();
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+        }
+    }
+
+    [CollectionDefinition("StubServer")]
+    public class StubServerCollection : ICollectionFixture<StubServerFixture>
+    {
+    }
 }
