@@ -437,6 +437,7 @@ namespace Common
                                     ["cpnId"] = mdl.ERPCpnId,
                                     ["area"] = mdl.Area
                                 };
+                                new HttpHander().HttpGet(sParams);
                             }
                         }
                     }
@@ -450,6 +451,7 @@ namespace Common
 
         public static void writeToEs(string channel, string msg, string index = "evrolin_file_msg")
         {
+            writeToEs("", "", "", "", channel, msg, index);
         }
 
         /// <summary>
@@ -476,6 +478,7 @@ namespace Common
                     param.Add("ApiVersion", Const.ApiVersion);
                     param.Add("Area", Area);
                     param.Add("IP",Ip);
+                    HttpHelper.Post(url + "xml/PayLog/PayMachineReport", param);
                 }
                 catch (Exception Ex)
                 {

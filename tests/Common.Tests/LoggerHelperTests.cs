@@ -1,13 +1,31 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Common.Tests
 {
+    [Collection("StubServer")]
     public class LoggerHelperTests
     {
         private static readonly string Today = DateTime.Now.ToString("yyyy-MM-dd");
+
+        private readonly StubServer.StubServer server;
+
+        public LoggerHelperTests(StubServerFixture fixture)
+        {
+            server = fixture.Server;
+        }
+
+        /// <summary>Waits for the request that the asynchronous sender posts to the path with the field.</summary>
+        private StubServer.ReceivedRequest WaitForPost(string path, string field, string value)
+        {
+            Func<StubServer.ReceivedRequest> find = () => server.Requests.FirstOrDefault(r => r.Path == path && r.Fields[field] == value);
+            Assert.True(TestUtil.WaitFor(() => find() != null));
+            return find();
+        }
 
         [Fact]
         public void AsyncWriters_WriteUnderLogs()
@@ -52,6 +70,48 @@ namespace Common.Tests
 
             Assert.True(TestUtil.WaitFor(() => !File.Exists(oldFile)));
             Assert.True(File.Exists(newFile));
+        }
+
+        [Fact]
+        public void WriteToEs_ShipsToTheLogCollector()
+        {
+            string order = TestUtil.NewId();
+            LoggerHelper.writeToEs("C1", "E1", "GD", order, "WxPay", "失败原因");
+            var full = WaitForPost("/xml/PayLog/PayLogToES_Index", "order_id", order);
+            Assert.Equal(new[] { "C1", "E1", "GD", "WxPay", "失败原因", "solvevan_err_msg" },
+                new[] { "cpnId", "erpcpnid", "area", "channel", "msg", "Index" }.Select(k => full.Fields[k]).ToArray());
+
+            string msg = "file " + TestUtil.NewId();
+            LoggerHelper.writeToEs("AliPay", msg);
+            var shortForm = WaitForPost("/xml/PayLog/PayLogToES_Index", "msg", msg);
+            Assert.Equal("AliPay", shortForm.Fields["channel"]);
+            Assert.Equal("evrolin_file_msg", shortForm.Fields["Index"]);
+        }
+
+        [Fact]
+        public void WriteToEs_RefusedPayRecord_IsReUploadedToTheGateway()
+        {
+            string payId = TestUtil.NewId();
+            string msg = JsonConvert.SerializeObject(new PayRecordHelpl { PayID = payId, Auth_type = "1", Amt = 100, ERPCpnId = "E1", Area = "GD" });
+
+            LoggerHelper.writeToEs("C1", "E1", "GD", payId, "WxPay", msg, "BadIndex");
+
+            var reUpload = WaitForPost("/PayV2", "order_id", payId);
+            Assert.Equal("POST", reUpload.Method);
+            Assert.Equal("重传", reUpload.Fields["subject"]);
+            Assert.Equal("100", reUpload.Fields["money"]);
+        }
+
+        [Fact]
+        public void PayMachineReport_PostsTheTerminal()
+        {
+            string cpn = TestUtil.NewId();
+            LoggerHelper.PayMachineReport(cpn, "10.0.0.8", "GD");
+
+            var report = WaitForPost("/xml/PayLog/PayMachineReport", "CpnID", cpn);
+            Assert.Equal(Const.ApiVersion, report.Fields["ApiVersion"]);
+            Assert.Equal("GD", report.Fields["Area"]);
+            Assert.Equal("10.0.0.8", report.Fields["IP"]);
         }
     }
 }
