@@ -111,7 +111,8 @@ namespace StubServer
                 {
                     body = reader.ReadToEnd();
                 }
-                var fields = HttpUtility.ParseQueryString(req.Url.Query);
+                NameValueCollection query = HttpUtility.ParseQueryString(req.Url.Query);
+                var fields = new NameValueCollection(query);
                 if ((req.ContentType ?? "").StartsWith("application/x-www-form-urlencoded"))
                 {
                     fields.Add(HttpUtility.ParseQueryString(body));
@@ -133,7 +134,7 @@ namespace StubServer
                 {
                     Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + received.Method + " " + received.Url + " " + body.Replace("\r", "").Replace("\n", " "));
                 }
-                Answer(context.Response, received, req.RemoteEndPoint.Address.ToString());
+                Answer(context.Response, received, query, req.RemoteEndPoint.Address.ToString());
             }
             catch (Exception ex)
             {
@@ -141,7 +142,7 @@ namespace StubServer
             }
         }
 
-        private static void Answer(HttpListenerResponse response, ReceivedRequest req, string callerIp)
+        private static void Answer(HttpListenerResponse response, ReceivedRequest req, NameValueCollection query, string callerIp)
         {
             int status = 200;
             string contentType = "application/json; charset=utf-8";
@@ -192,7 +193,6 @@ namespace StubServer
             }
             else
             {
-                NameValueCollection query = HttpUtility.ParseQueryString(new Uri(req.Url).Query);
                 text = JsonConvert.SerializeObject(new
                 {
                     code = "0",
