@@ -48,7 +48,7 @@ namespace Common
                                 Encoding encoding = Encoding.GetEncoding("gbk");
                                 //添加额外的HTTP头。User-Agent用户代理，表示浏览器
                                 MyWebClient.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/68.0.3440.84 Safari/537.36");
-                                MyWebClient.Credentials = CredentialCache.DefaultCredentials;//获取或设置身份验证信息
+                                MyWebClient.UseDefaultCredentials = false;//不向外部站点提供本机的身份验证信息
                                 Byte[] pageData = MyWebClient.DownloadData("http://www.net.cn/static/customercare/yourip.asp");  //从指定网站下载数据
                                 webClient = encoding.GetString(pageData);
                             }
@@ -117,7 +117,7 @@ namespace Common
                                 Encoding encoding = Encoding.GetEncoding("gbk");
                                 //添加额外的HTTP头。User-Agent用户代理，表示浏览器
                                 MyWebClient.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/68.0.3440.84 Safari/537.36");
-                                MyWebClient.Credentials = CredentialCache.DefaultCredentials;//获取或设置身份验证信息
+                                MyWebClient.UseDefaultCredentials = false;//不向外部站点提供本机的身份验证信息
                                 Byte[] pageData = MyWebClient.DownloadData("http://www.net.cn/static/customercare/yourip.asp");  //从指定网站下载数据
                                 webClient = encoding.GetString(pageData);
                             }
@@ -226,7 +226,7 @@ namespace Common
                                 Encoding encoding = Encoding.GetEncoding("gbk");
                                 //添加额外的HTTP头。User-Agent用户代理，表示浏览器
                                 MyWebClient.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/68.0.3440.84 Safari/537.36");
-                                MyWebClient.Credentials = CredentialCache.DefaultCredentials;//获取或设置身份验证信息
+                                MyWebClient.UseDefaultCredentials = false;//不向外部站点提供本机的身份验证信息
                                 Byte[] pageData = MyWebClient.DownloadData("http://www.net.cn/static/customercare/yourip.asp");  //从指定网站下载数据
                                 webClient = encoding.GetString(pageData);
                             }
