@@ -73,10 +73,9 @@ namespace Common
             req.Timeout = 20000;
 
             //请求数据转码 
-            var strContent = string.Join("&", parameters.Select(p => p.Key + "=" + p.Value));
+            var strContent = string.Join("&", parameters.Select(p => p.Key + "=" + HttpUtility.UrlEncode(p.Value)));
 
-            // Pairs are joined in SortedDictionary key order, and values are sent as given without
-            // encoding.
+            // Pairs are joined in SortedDictionary key order; values are URL-encoded, keys are not.
             var data = Encoding.UTF8.GetBytes(strContent);
 
             //设置长度

@@ -314,7 +314,7 @@ namespace Common
                 {
                     if (i > 0)
                         buffer.Append("&");
-                    buffer.AppendFormat("{0}={1}", item.Key, item.Value);
+                    buffer.AppendFormat("{0}={1}", item.Key, HttpUtility.UrlEncode(item.Value));
                     i++;
                 }
                 byte[] data = Encoding.UTF8.GetBytes(buffer.ToString());
@@ -380,7 +380,7 @@ namespace Common
                 {
                     if (i > 0)
                         buffer.Append("&");
-                    buffer.AppendFormat("{0}={1}", item.Key, item.Value);
+                    buffer.AppendFormat("{0}={1}", item.Key, HttpUtility.UrlEncode(item.Value));
                     i++;
                 }
                 byte[] data = Encoding.UTF8.GetBytes(buffer.ToString());
@@ -518,7 +518,7 @@ namespace Common
                 {
                     if (i > 0)
                         buffer.Append("&");
-                    buffer.AppendFormat("{0}={1}", item.Key, item.Value);
+                    buffer.AppendFormat("{0}={1}", item.Key, HttpUtility.UrlEncode(item.Value));
                     i++;
                 }
                 byte[] data = Encoding.UTF8.GetBytes(buffer.ToString());

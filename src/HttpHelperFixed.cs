@@ -45,7 +45,7 @@ namespace Common
                 {
                     if (i > 0)
                         buffer.Append("&");
-                    buffer.AppendFormat("{0}={1}", item.Key, item.Value);
+                    buffer.AppendFormat("{0}={1}", item.Key, HttpUtility.UrlEncode(item.Value));
                     i++;
                 }
                 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Web;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -12,6 +13,9 @@ namespace Common.Tests
     public class HttpHelperTests
     {
         private const string Base = "http://127.0.0.1:18080/";
+
+        /// <summary>A form value with the characters that form encoding reserves.</summary>
+        private const string Reserved = "a&b=c+d 中";
 
         public class Order
         {
@@ -23,6 +27,12 @@ namespace Common.Tests
         private static JObject Echo(string answer)
         {
             return JObject.Parse(answer);
+        }
+
+        /// <summary>One field of the form body that the stand-in echoed.</summary>
+        private static string FormField(string answer, string name)
+        {
+            return HttpUtility.ParseQueryString((string)Echo(answer)["data"]["body"])[name];
         }
 
         [Fact]
@@ -74,6 +84,10 @@ namespace Common.Tests
 
             Assert.Equal("a=1&b=2", (string)Echo(HttpHelper.Post(Base + "dic", dic))["data"]["body"]);
             Assert.Equal("a=1&b=2", (string)Echo(HttpHelper.CheckPost(Base + "check", dic))["data"]["body"]);
+
+            var reserved = new Dictionary<string, string> { { "sign", Reserved } };
+            Assert.Equal(Reserved, FormField(HttpHelper.Post(Base + "dic", reserved), "sign"));
+            Assert.Equal(Reserved, FormField(HttpHelper.CheckPost(Base + "check", reserved), "sign"));
         }
 
         [Fact]
@@ -94,6 +108,7 @@ namespace Common.Tests
             Assert.Equal(new[] { "code", "msg", "data" }, answer.Properties().Select(p => p.Name).ToArray());
             Assert.Equal("POST /erp", (string)answer["msg"]);
             Assert.Equal("Bearer jwt", (string)answer["data"]["authorization"]);
+            Assert.Equal(Reserved, FormField(HttpHelper.PostERP(Base + "erp", new Dictionary<string, string> { { "sign", Reserved } }, "jwt"), "sign"));
         }
 
         [Fact]
@@ -114,6 +129,7 @@ namespace Common.Tests
         public void HttpHelperFixed_PostAndGet_TimeoutException()
         {
             Assert.Equal("a=1", (string)Echo(HttpHelperFixed.Post(Base + "fixed", new Dictionary<string, string> { { "a", "1" } }))["data"]["body"]);
+            Assert.Equal(Reserved, FormField(HttpHelperFixed.Post(Base + "fixed", new Dictionary<string, string> { { "sign", Reserved } }), "sign"));
             Assert.Equal("2", (string)Echo(HttpHelperFixed.Get(Base + "fixed", new Dictionary<string, object> { { "b", 2 } }))["data"]["query"]["b"]);
 
             Assert.Throws<TimeoutException>(() => HttpHelperFixed.Post(Base + "slow?ms=3000", new Dictionary<string, string>(), 1));

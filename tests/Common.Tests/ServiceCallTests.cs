@@ -48,6 +48,7 @@ namespace Common.Tests
 
             Assert.Equal("0订单 P100 金额 15 已受理", new HttpHander().HttpGet(order));
             Assert.Equal("POST", server.Requests.Last().Method);
+            Assert.Equal("0订单 P&1=2+3 金额 15 已受理", new HttpHander().HttpGet(new SortedDictionary<string, string> { { "order_id", "P&1=2+3" }, { "money", "15" } }));
 
             // With two arguments the method-name overload is chosen, so the GET one takes all three.
             Assert.Equal("40001缺少参数 order_id", new HttpHander().HttpGet(new SortedDictionary<string, string> { { "money", "1" } }, Base, "PayV2"));
