@@ -239,8 +239,8 @@ namespace Common
                     case ContentType.Text:
                     case ContentType.SoapXml:
                         // XML数据或文本数据
-                        // 对于List数据也使用JSON序列化
-                        string textData = isListMode
+                        // 对于List数据或多个字段（如数据模型）也使用JSON序列化
+                        string textData = isListMode || data.Count > 1
                             ? JsonConvert.SerializeObject(listData)
                             : data.FirstOrDefault().Value?.ToString() ?? string.Empty;
                         requestBody = Encoding.UTF8.GetBytes(textData);

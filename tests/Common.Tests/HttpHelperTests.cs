@@ -43,6 +43,9 @@ namespace Common.Tests
             Assert.Equal("POST /form", (string)echo["msg"]);
             Assert.Equal("application/x-www-form-urlencoded", (string)echo["data"]["contentType"]);
             Assert.Equal("order_id=A1&money=5", (string)echo["data"]["body"]);
+
+            var xml = Echo(HttpHelper.Post(Base + "form", new Order { order_id = "A1", money = 5 }, ContentType.Xml));
+            Assert.Equal("{\"order_id\":\"A1\",\"money\":5}", (string)xml["data"]["body"]);
         }
 
         [Fact]
@@ -66,7 +69,7 @@ namespace Common.Tests
             Assert.Equal("Bearer tok", (string)json["data"]["authorization"]);
             Assert.Equal("t1", (string)json["data"]["headers"]["X-Trace"]);
 
-            var xml = Echo(HttpHelper.Post(Base + "dict", data, ContentType.Xml));
+            var xml = Echo(HttpHelper.Post(Base + "dict", new Dictionary<string, object> { { "xml", "<a>1</a>" } }, ContentType.Xml));
             Assert.Equal("application/xml", (string)xml["data"]["contentType"]);
             Assert.Equal("<a>1</a>", (string)xml["data"]["body"]);
             Assert.Null((string)xml["data"]["authorization"]);
