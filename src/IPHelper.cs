@@ -40,7 +40,7 @@ namespace Common
                         Stopwatch stopwatch = new Stopwatch();
                         stopwatch.Start();//  开始监视代码运行时间
                         // Download failures are only logged. Execution continues with an empty
-                        // page, the regex finds no match, and ip1 stays null.
+                        // page, the regex finds no match, and ip1 becomes "".
                         try
                         {
                             using (WebClient MyWebClient = new WebClient())
@@ -68,10 +68,12 @@ namespace Common
                         {
                             ip1 = m.Value;
                         }
-                        // When there was no match, ip1 is still null here. The throw lands in the
-                        // catch below, which calls ToString on null again; that second throw
-                        // reaches the outer catch, so nothing is cached and the next call retries
-                        // the download.
+                        else
+                        {
+                            ip1 = "";
+                        }
+                        // When there was no match, "" is cached like an address, so the download
+                        // is not repeated until the entry expires.
                         LoggerHelper.Log(ip1.ToString());
                         DataCache.SetCache("PUBIP", ip1.ToString());
                     }
@@ -134,6 +136,10 @@ namespace Common
                         if (m.Success)
                         {
                             ip1 = m.Value;
+                        }
+                        else
+                        {
+                            ip1 = "";
                         }
                         LoggerHelper.Log(ip1.ToString());
                         DataCache.SetCache("PUBIP", ip1.ToString());
@@ -243,6 +249,10 @@ namespace Common
                         if (m.Success)
                         {
                             ip1 = m.Value;
+                        }
+                        else
+                        {
+                            ip1 = "";
                         }
                         LoggerHelper.Log(ip1.ToString());
                         DataCache.SetCache("PUBIP", ip1.ToString());

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using Xunit;
 
 namespace Common.Tests
@@ -39,6 +40,30 @@ namespace Common.Tests
             Assert.Equal("127.0.0.1", IPHelper.GetPid());
 
             Assert.Equal(before + 3, server.Requests.Count(r => r.Path == "/static/customercare/yourip.asp"));
+        }
+
+        [Fact]
+        public void IPHelper_PublicAddressLookups_FailedLookupIsCachedEmpty()
+        {
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            // Nothing listens on port 1, so the your-IP page cannot be fetched.
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
+            try
+            {
+                DataCache.RemoveCache("PUBIP");
+                Assert.Equal("127.0.0.1", IPHelper.getIPAddr());
+                Assert.Equal("", DataCache.GetCache("PUBIP"));
+                DataCache.RemoveCache("PUBIP");
+                Assert.Equal("127.0.0.1", IPHelper.getIPAddrPubic());
+                DataCache.RemoveCache("PUBIP");
+                Assert.Equal("", IPHelper.GetPid());
+                Assert.Equal("", DataCache.GetCache("PUBIP"));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+                DataCache.RemoveCache("PUBIP");
+            }
         }
 
         [Fact]
