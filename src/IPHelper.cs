@@ -173,14 +173,18 @@ namespace Common
             string ip = "";
             if (!string.IsNullOrEmpty(myIP))
             {
+                // -1（或0）表示不取前N位，返回原来IP
+                if (myPreNum <= 0)
+                {
+                    return myIP;
+                }
                 string[] myIPStrList = myIP.Split(new char[] { '.' });
                 int count = myIPStrList.Length < myPreNum ? myIPStrList.Length : myPreNum;
                 for (int i = 0; i < count; i++)
                 {
                     ip = ip + myIPStrList[i] + ".";
                 }
-                // Drops the trailing dot left by the loop. If count is 0 there is no dot,
-                // LastIndexOf returns -1, and Substring throws.
+                // Drops the trailing dot left by the loop.
                 ip = ip.Substring(0, ip.LastIndexOf("."));
                 if (myIPStrList.Length > myPreNum)
                 {
@@ -418,6 +422,11 @@ namespace Common
             string ip = "";
             if (!string.IsNullOrEmpty(myIP))
             {
+                // -1（或0）表示不取前N位，返回原来IP
+                if (myPreNum <= 0)
+                {
+                    return myIP;
+                }
                 string[] myIPStrList = myIP.Split(new char[] { '.' });
                 int count = myIPStrList.Length < myPreNum ? myIPStrList.Length : myPreNum;
                 for (int i = 0; i < count; i++)

@@ -11,6 +11,8 @@ namespace Common.Tests
             Assert.Equal("192.168.16.100", IPHelper.getIPPrefix("192.168.16.100", 6));
             Assert.Equal("", IPHelper.getIPPrefix(null, 2));
             Assert.Equal("10.1.2.*", IPHelper.getIPPrefixOLD("10.1.2.3", 3));
+            Assert.Equal("192.168.16.100", IPHelper.getIPPrefix("192.168.16.100", -1));
+            Assert.Equal("10.1.2.3", IPHelper.getIPPrefixOLD("10.1.2.3", 0));
         }
 
         [Fact]
