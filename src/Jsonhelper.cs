@@ -7,13 +7,13 @@ namespace Common
         public static string JSONTrim(Object custData)
         {
 
-            // Compact JSON without null properties; the replacements also change ": " and ", "
-            // inside string values.
+            // Compact JSON without null properties; Formatting.None already leaves no spaces
+            // between tokens, and string values are kept as they are.
             var result = Newtonsoft.Json.JsonConvert.SerializeObject(custData, new Newtonsoft.Json.JsonSerializerSettings
             {
                 Formatting = Newtonsoft.Json.Formatting.None,
                 NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore
-            }).Replace(": ", ":").Replace(", ", ",");
+            });
 
             return result;
         }

@@ -62,7 +62,7 @@ namespace Common.Tests
         [Fact]
         public void Jsonhelper_JSONTrim_CompactWithoutNulls()
         {
-            Assert.Equal("{\"a\":1,\"c\":\"x:y,z\"}", Jsonhelper.JSONTrim(new { a = 1, b = (string)null, c = "x: y, z" }));
+            Assert.Equal("{\"a\":1,\"c\":\"x: y, z\"}", Jsonhelper.JSONTrim(new { a = 1, b = (string)null, c = "x: y, z" }));
         }
 
         [Fact]
