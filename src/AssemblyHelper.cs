@@ -33,13 +33,15 @@ namespace Common
             pcs.Start();
             string str = pcs.StandardOutput.ReadToEnd();
             pcs.WaitForExit();
+            pcs.Dispose();
             LoggerHelper.Log(str);
-            // Newlines become "date" so the search below can locate a line that begins with the
-            // current year.
+            // Newlines become "date" so the search below can locate the line that begins with the
+            // year the file was last written.
             str = str.Replace("/", "-").Replace("\n", "date");
-            // Skips the 4-character "date" marker and takes 22 characters; if no line starts with
-            // this year, IndexOf returns -1 and the start moves to 3.
-            str = str.Substring(str.IndexOf($"date{DateTime.Now.Year}") + 4, 22);
+            // Skips the 4-character "date" marker and takes 22 characters; a listing with no such
+            // line (a date format that does not start with the year) gives the file's own write time.
+            int start = str.IndexOf($"date{fileInfo.LastWriteTime.Year}");
+            str = start < 0 ? fileInfo.LastWriteTime.ToString("yyyy-MM-dd  HH:mm") : str.Substring(start + 4, 22);
             Console.WriteLine("程序集最后写入时间：" + str);
             return str;
         }
