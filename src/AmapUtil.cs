@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -33,9 +34,9 @@ namespace Common
         /// <returns></returns>
         public static string GetLocationByLngLat(double lng, double lat, int timeout = 10000)
         {
-            // Doubles are formatted with the current culture; a culture whose decimal separator is
-            // a comma would put extra commas in location.
-            return GetLocationByURL($"http://restapi.amap.com/v3/geocode/regeo?key={key}&location={lng},{lat}", timeout);
+            // Doubles are formatted with the invariant culture, so the decimal separator is always a
+            // point whatever the current culture.
+            return GetLocationByURL($"http://restapi.amap.com/v3/geocode/regeo?key={key}&location={lng.ToString(CultureInfo.InvariantCulture)},{lat.ToString(CultureInfo.InvariantCulture)}", timeout);
         }
 
 

@@ -42,6 +42,7 @@ namespace Common
             content = objReader.ReadToEnd();
             objReader.Close();
             s.Close();
+            wResp.Close();
             if (!string.IsNullOrEmpty(content))
             {
                 // URL-decoding turns '+' into spaces and %xx sequences into characters, so the

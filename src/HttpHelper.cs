@@ -581,7 +581,7 @@ namespace Common
             {
                 if (paras != null && paras.Count > 0)
                 {
-                    string queryString = string.Join("&", paras.Select(p => p.Key + "=" + HttpUtility.UrlEncode(p.Value.ToString())));
+                    string queryString = string.Join("&", paras.Select(p => p.Key + "=" + HttpUtility.UrlEncode(p.Value?.ToString())));
                     url = url + (url.Contains("?") ? "&" : "?") + queryString;
                 }
                 httpWebRequest = (HttpWebRequest)WebRequest.Create(url);

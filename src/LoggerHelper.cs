@@ -362,9 +362,14 @@ namespace Common
                                 Log(ex.Message + ex.InnerException?.Message);
                             }
                         });
+                }
+                catch (Exception)
+                {
 
-                    // Debug shares a try with PayLogs, so if PayLogs is missing, Debug is skipped
-                    // on that pass.
+                }
+
+                try
+                {
                     DirectoryInfo dir1 = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory + "\\logs\\Debug");
                     dir1.GetFiles().ToList().Where(x => x.CreationTime < remove).Select(x => x.FullName)
                         .ToList().ForEach(x =>
@@ -413,6 +418,7 @@ namespace Common
                 }
                 catch (Exception ex)
                 {
+                    LoggerHelper.PayLog("ESerror", "上传失败：" + ex.Message + ex.InnerException?.Message + JsonConvert.SerializeObject(param));
                     try
                     {
                         // The retry path only applies when msg is a serialized PayRecordHelpl,
