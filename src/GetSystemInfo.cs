@@ -128,16 +128,12 @@ namespace Common
 
         public static string GetClientLocalIPv6Address()
         {
-            var res = string.Empty;
-
             try
             {
                 var host = Dns.GetHostEntry(Dns.GetHostName());
                 // The first resolved address is returned whatever its family, so it can be IPv4 or
                 // IPv6 depending on resolver order.
-                res = host.AddressList[0].ToString();
-
-                return res;
+                return host.AddressList[0].ToString();
             }
             catch
             {
@@ -151,15 +147,11 @@ namespace Common
 
         public static string GetClientLocalIPv4Address()
         {
-            var res = string.Empty;
-
             try
             {
                 // Takes the first resolved address, the same as above.
                 var host = Dns.Resolve(Dns.GetHostName());
-                res = host.AddressList[0].ToString();
-
-                return res;
+                return host.AddressList[0].ToString();
             }
             catch
             {

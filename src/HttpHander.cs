@@ -41,9 +41,7 @@ namespace Common
                 // Example: PayUrl followed by "PayV2?". The parameters travel in the POST body,
                 // not the query string.
                 var url = CustomParameterHelper.PayUrl + method + "?";
-                var result = HttpPostPay(url, sParams);
-
-                return result;
+                return HttpPostPay(url, sParams);
             }
             catch (Exception ex)
             {

@@ -396,9 +396,7 @@ namespace Common
 
                 StreamReader streamReader = new StreamReader(reader, Encoding.UTF8);
 
-                var responseBody = streamReader.ReadToEnd();
-                
-                return responseBody;
+                return streamReader.ReadToEnd();
             }
             catch (WebException webEx)
             {
@@ -474,7 +472,7 @@ namespace Common
             }
             catch (Exception ex)
             {
-                LoggerHelper.PayLog("ESerror", (ex.Message + ex.InnerException?.Message + msg));
+                LoggerHelper.PayLog("ESerror", ex.Message + ex.InnerException?.Message + msg);
                 return "";
             }
             finally

@@ -9,13 +9,11 @@ namespace Common
 
             // Compact JSON without null properties; Formatting.None already leaves no spaces
             // between tokens, and string values are kept as they are.
-            var result = Newtonsoft.Json.JsonConvert.SerializeObject(custData, new Newtonsoft.Json.JsonSerializerSettings
+            return Newtonsoft.Json.JsonConvert.SerializeObject(custData, new Newtonsoft.Json.JsonSerializerSettings
             {
                 Formatting = Newtonsoft.Json.Formatting.None,
                 NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore
             });
-
-            return result;
         }
     }
 }

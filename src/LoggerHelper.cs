@@ -317,7 +317,7 @@ namespace Common
             {
                 // Keeps logs for Logkeeptime days, defaulting to 60. A non-numeric value makes
                 // Convert throw outside any try, which ends the loop.
-                int t = string.IsNullOrEmpty(ConfigurationManager.AppSettings.Get("Logkeeptime")) == true ? 60 : Convert.ToInt32(ConfigurationManager.AppSettings.Get("Logkeeptime"));
+                int t = string.IsNullOrEmpty(ConfigurationManager.AppSettings.Get("Logkeeptime")) ? 60 : Convert.ToInt32(ConfigurationManager.AppSettings.Get("Logkeeptime"));
                 // For example, with t = 60, files created before 60 days ago are removed.
                 DateTime remove = DateTime.Now.AddDays(-t);
                 try
@@ -414,7 +414,7 @@ namespace Common
                     param.Add("order_id", order_id);
                     param.Add("msg", msg);
                     param.Add("Index", index);
-                    var a = HttpHelper.Post(url + "xml/PayLog/PayLogToES_Index", param);
+                    HttpHelper.Post(url + "xml/PayLog/PayLogToES_Index", param);
                 }
                 catch (Exception ex)
                 {
@@ -478,7 +478,6 @@ namespace Common
                 {
                     var aa = ConfigurationManager.AppSettings.Get("EvroLinUpLogAddress").Split(',').ToList();
                     var url = aa.FirstOrDefault();
-                    var mainUrl = aa.FirstOrDefault();
                     Dictionary<string, string> param = new Dictionary<string, string>();
                     param.Add("CpnID", CpnID);
                     param.Add("ApiVersion", Const.ApiVersion);
