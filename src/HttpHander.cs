@@ -157,13 +157,13 @@ namespace Common
                 using (var sr = webResponse.GetResponseStream())
                 using (var reader = new StreamReader(sr, Encoding.GetEncoding("utf-8")))
                 {
-                    var strBuilder = reader.ReadToEnd();
+                    var strResult = reader.ReadToEnd();
 
                     reader.Close();
                     sr.Close();
 
                     var doc = new XmlDocument();
-                    doc.LoadXml(strBuilder);
+                    doc.LoadXml(strResult);
                     // Returns only the text content. Malformed XML falls into the catch and comes
                     // back as the error envelope.
                     return doc.InnerText;

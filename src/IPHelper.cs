@@ -36,7 +36,7 @@ namespace Common
                 {
                     try
                     {
-                        var webClient = string.Empty;
+                        var pageHtml = string.Empty;
                         Stopwatch stopwatch = new Stopwatch();
                         stopwatch.Start();//  开始监视代码运行时间
                         // Download failures are only logged. Execution continues with an empty
@@ -50,7 +50,7 @@ namespace Common
                                 MyWebClient.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/68.0.3440.84 Safari/537.36");
                                 MyWebClient.UseDefaultCredentials = false;//不向外部站点提供本机的身份验证信息
                                 Byte[] pageData = MyWebClient.DownloadData("http://www.net.cn/static/customercare/yourip.asp");  //从指定网站下载数据
-                                webClient = encoding.GetString(pageData);
+                                pageHtml = encoding.GetString(pageData);
                             }
                             stopwatch.Stop();//  停止监视
                         }
@@ -63,7 +63,7 @@ namespace Common
                         LoggerHelper.Log("获取地址耗时：" + stopwatch.ElapsedMilliseconds);//获取性能监控时间
 
                         string pat = @"(?:(?:(25[0-5])|(2[0-4]\d)|((1\d{2})|([1-9]?\d)))\.){3}(?:(25[0-5])|(2[0-4]\d)|((1\d{2})|([1-9]?\d)))";
-                        Match m = Regex.Match(webClient, pat);
+                        Match m = Regex.Match(pageHtml, pat);
                         if (m.Success)
                         {
                             ip1 = m.Value;
@@ -109,7 +109,7 @@ namespace Common
                 {
                     try
                     {
-                        var webClient = string.Empty;
+                        var pageHtml = string.Empty;
                         Stopwatch stopwatch = new Stopwatch();
                         stopwatch.Start();//  开始监视代码运行时间
                         try
@@ -121,7 +121,7 @@ namespace Common
                                 MyWebClient.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/68.0.3440.84 Safari/537.36");
                                 MyWebClient.UseDefaultCredentials = false;//不向外部站点提供本机的身份验证信息
                                 Byte[] pageData = MyWebClient.DownloadData("http://www.net.cn/static/customercare/yourip.asp");  //从指定网站下载数据
-                                webClient = encoding.GetString(pageData);
+                                pageHtml = encoding.GetString(pageData);
                             }
                             stopwatch.Stop();//  停止监视
                         }
@@ -132,7 +132,7 @@ namespace Common
                         LoggerHelper.Log("获取地址耗时：" + stopwatch.ElapsedMilliseconds);//获取性能监控时间
 
                         string pat = @"(?:(?:(25[0-5])|(2[0-4]\d)|((1\d{2})|([1-9]?\d)))\.){3}(?:(25[0-5])|(2[0-4]\d)|((1\d{2})|([1-9]?\d)))";
-                        Match m = Regex.Match(webClient, pat);
+                        Match m = Regex.Match(pageHtml, pat);
                         if (m.Success)
                         {
                             ip1 = m.Value;
@@ -188,13 +188,13 @@ namespace Common
                 ip = ip.Substring(0, ip.LastIndexOf("."));
                 if (myIPStrList.Length > myPreNum)
                 {
-                    int fyc = myIPStrList.Length - myPreNum;
-                    string h = "";
-                    for (int i = 0; i < fyc; i++)
+                    int starCount = myIPStrList.Length - myPreNum;
+                    string stars = "";
+                    for (int i = 0; i < starCount; i++)
                     {
-                        h += ".*";
+                        stars += ".*";
                     }
-                    ip += h;
+                    ip += stars;
                 }
             }
             return ip;
@@ -226,7 +226,7 @@ namespace Common
                 {
                     try
                     {
-                        var webClient = string.Empty;
+                        var pageHtml = string.Empty;
                         Stopwatch stopwatch = new Stopwatch();
                         stopwatch.Start();//  开始监视代码运行时间
                         try
@@ -238,7 +238,7 @@ namespace Common
                                 MyWebClient.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/68.0.3440.84 Safari/537.36");
                                 MyWebClient.UseDefaultCredentials = false;//不向外部站点提供本机的身份验证信息
                                 Byte[] pageData = MyWebClient.DownloadData("http://www.net.cn/static/customercare/yourip.asp");  //从指定网站下载数据
-                                webClient = encoding.GetString(pageData);
+                                pageHtml = encoding.GetString(pageData);
                             }
                             stopwatch.Stop();//  停止监视
                         }
@@ -249,7 +249,7 @@ namespace Common
                         LoggerHelper.Log("获取地址耗时：" + stopwatch.ElapsedMilliseconds);//获取性能监控时间
 
                         string pat = @"(?:(?:(25[0-5])|(2[0-4]\d)|((1\d{2})|([1-9]?\d)))\.){3}(?:(25[0-5])|(2[0-4]\d)|((1\d{2})|([1-9]?\d)))";
-                        Match m = Regex.Match(webClient, pat);
+                        Match m = Regex.Match(pageHtml, pat);
                         if (m.Success)
                         {
                             ip1 = m.Value;
@@ -436,13 +436,13 @@ namespace Common
                 ip = ip.Substring(0, ip.LastIndexOf("."));
                 if (myIPStrList.Length > myPreNum)
                 {
-                    int fyc = myIPStrList.Length - myPreNum;
-                    string h = "";
-                    for (int i = 0; i < fyc; i++)
+                    int starCount = myIPStrList.Length - myPreNum;
+                    string stars = "";
+                    for (int i = 0; i < starCount; i++)
                     {
-                        h += ".*";
+                        stars += ".*";
                     }
-                    ip += h;
+                    ip += stars;
                 }
             }
             return ip;

@@ -405,8 +405,8 @@ namespace Common
                 try
                 {
                     // Only the first comma-separated address is used.
-                    var aa = ConfigurationManager.AppSettings.Get("EvroLinUpLogAddress").Split(',').ToList();
-                    var url = aa.FirstOrDefault();
+                    var addresses = ConfigurationManager.AppSettings.Get("EvroLinUpLogAddress").Split(',').ToList();
+                    var url = addresses.FirstOrDefault();
                     param.Add("cpnId", cpnId);
                     param.Add("erpcpnid", erpcpnid);
                     param.Add("area", area);
@@ -476,8 +476,8 @@ namespace Common
                 Thread.Sleep(new Random().Next(1, 30) * 100);
                 try
                 {
-                    var aa = ConfigurationManager.AppSettings.Get("EvroLinUpLogAddress").Split(',').ToList();
-                    var url = aa.FirstOrDefault();
+                    var addresses = ConfigurationManager.AppSettings.Get("EvroLinUpLogAddress").Split(',').ToList();
+                    var url = addresses.FirstOrDefault();
                     Dictionary<string, string> param = new Dictionary<string, string>();
                     param.Add("CpnID", CpnID);
                     param.Add("ApiVersion", Const.ApiVersion);
