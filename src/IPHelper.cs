@@ -155,7 +155,7 @@ namespace Common
                 }
                 return ip1.ToString();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "";
             }

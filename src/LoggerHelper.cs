@@ -341,7 +341,7 @@ namespace Common
                             }
                         });
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
 
                 }
@@ -385,7 +385,7 @@ namespace Common
                             }
                         });
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
 
                 }
